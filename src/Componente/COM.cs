@@ -1,0 +1,531 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace KNmResceBD
+{
+    [Guid("BDB01096-E356-4878-BB94-D68EF57166E3"), ComVisible(true), ClassInterface(ClassInterfaceType.AutoDual), ProgId("KNmResceBD.KNmResce")]
+    public class KNmResce : IKNmResce, IDisposable, Midas.IAppServer
+    {
+        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        ServiceReference.IKNmResceWCF com;
+        public KNmResce()
+        { }
+        object g_data_in;
+        object g_data_out;
+        string g_Txterror;
+        string g_valueA;
+        string g_valueB;
+        private void InicializaServer()
+        {
+            Set_Appserver(g_valueA, g_valueB);
+            int status = this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
+
+            if (status == 1)
+            {
+                throw new COMException(g_Txterror);
+            }
+        }
+
+		public void Set_Appserver(string valueA, string valueB)
+		{
+            g_valueA = valueA;
+            g_valueB = valueB;
+            com = new KactusDiscovery.ServiceWrapper<KNmResceBD.ServiceReference.IKNmResceWCF>(valueA, valueB).Channel;
+		}
+
+        private void OnChannelFaulted(object sender, EventArgs e)
+        {
+        }
+
+        #region IAppServer Members
+
+        public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+        {
+            try
+            {
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+
+                if(result == null)
+                    return DBNull.Value;
+
+                return result;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+
+                if (result == null)
+                    return DBNull.Value;
+
+                return result;
+            }
+            catch (TimeoutException)
+            {
+                InicializaServer();
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+
+                if (result == null)
+                    return DBNull.Value;
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+
+        }
+
+        public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
+        {
+            if (CommandText == null)
+                CommandText = "";
+
+            if (Params is DBNull)
+                Params = "";
+
+            object[] Paramsa;
+
+            if(Params is object[] && !(Params is DBNull))
+                Paramsa = (object[])Params;
+            else
+            {
+                Paramsa = new object[] { Params };
+            }
+
+            try
+            {
+                object result =  com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsa, ref OwnerData);
+                Params = "";
+                return result;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsa, ref OwnerData);
+                Params = "";
+                return result;
+            }
+            catch (TimeoutException)
+            {
+                InicializaServer();
+                object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsa, ref OwnerData);
+                Params = "";
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+
+        }
+
+        public object AS_DataRequest(string ProviderName, object Data)
+        {
+            object[] Dataa;
+
+            if (!(Data is DBNull))
+                Dataa = (object[])Data;
+            else
+            {
+                Dataa = new object[] { "" };
+            }
+
+
+            try
+            {
+                return com.AS_DataRequest(ProviderName, Dataa);
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                return com.AS_DataRequest(ProviderName, Dataa);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+
+        }
+
+        public object AS_GetProviderNames()
+        {
+            try
+            {
+                return com.AS_GetProviderNames();
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                return com.AS_GetProviderNames();
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+
+        public object AS_GetParams(string ProviderName, ref object OwnerData)
+        {
+            try
+            {
+                return com.AS_GetParams(ProviderName, ref OwnerData);
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                return com.AS_GetParams(ProviderName, ref OwnerData);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+
+        public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
+        {
+            try
+            {
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+
+        public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
+        {
+            try
+            {
+                com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+
+        #endregion
+
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+            if (com != null)
+            {
+                System.ServiceModel.IClientChannel channel = (System.ServiceModel.IClientChannel)com;
+                if (channel.State == System.ServiceModel.CommunicationState.Faulted)
+                {
+                    channel.Abort();
+                }
+                else
+                {
+                    channel.Close();
+                }
+            }
+        }
+        #endregion
+
+        #region IKNmResce Members
+
+        public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
+        {
+            try
+            {
+                g_data_in = p_data_in;
+                object[] data_in = (object[])p_data_in;
+                object[] data_out;
+                int status = com.ProgramLogin(data_in, out data_out, out p_txtError);
+
+                p_data_out = data_out;
+
+                return status;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                p_data_out = 0;
+                p_txtError = ex.Message;
+                return 0;
+            }
+            catch (TimeoutException ex)
+            {
+                p_data_out = 0;
+                p_txtError = ex.Message;
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.Message);
+            }
+        }
+
+        #endregion
+
+        public int Generic(object pDataIN, out object pDataOUT)
+        {
+            object[] pDataINa;
+            if (pDataIN is DBNull)
+            {
+                pDataINa = new object[] { "" };
+            }
+            else
+            {
+                pDataINa = (object[])pDataIN;
+            }
+
+            try
+            {
+                object[] v_ar_data;
+                int status = com.Generic(pDataINa, out v_ar_data);
+                pDataOUT = v_ar_data;
+                return status;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        
+        public DateTime BuscarFechaServidor()
+        {
+            try
+            {
+                return com.BuscarFechaServidor();
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+
+        public void ActualizarSalidas(string pStCodProg)
+        {
+            try
+            {
+                com.ActualizarSalidas(pStCodProg);
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        
+        public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
+        {
+            try
+            {
+                object[] v_ar_Programa = (object[])pArrPrograma;
+                object[] v_ar_data;
+                com.BuscarPathProgramaArreglo(v_ar_Programa, pStParams, pStTipUsua, pStCodUsua, out v_ar_data);
+                pDataOUT = v_ar_data;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        
+        public int GenerarRMT(object pDataIN)
+        {
+            try
+            {
+                object[] v_ar_data = (object[])pDataIN;
+                int v_st_control = com.GenerarRMT(v_ar_data);
+                return v_st_control;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        
+        public void AsignaEmpresa(object pDataIN)
+        {
+            try
+            {
+                object[] v_ar_data = (object[])pDataIN;
+                com.AsignaEmpresa(v_ar_data);
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+
+        public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
+        {
+            object[] pDataOUTa;
+            int encabezado;
+            try
+            {
+                object[] pDataINa = (object[])pDataIN;
+                encabezado = com.EjecutarSQL(pDataINa, out pDataOUTa, out pStError);
+                pDataOUT = pDataOUTa;
+                return encabezado;
+            }
+            catch (System.ServiceModel.FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                InicializaServer();
+                object[] pDataINa = (object[])pDataIN;
+                encabezado = com.EjecutarSQL(pDataINa, out pDataOUTa, out pStError);
+                pDataOUT = pDataOUTa;
+                return encabezado;
+            }
+            catch (TimeoutException)
+            {
+                InicializaServer();
+                object[] pDataINa = (object[])pDataIN;
+                encabezado = com.EjecutarSQL(pDataINa, out pDataOUTa, out pStError);
+                pDataOUT = pDataOUTa;
+                return encabezado;
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+
+
+
+
+    }
+}
