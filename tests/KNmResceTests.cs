@@ -143,8 +143,16 @@ namespace Tests
             Restart();
             object parameters = "p";
             Assert.EndsWith(";SELECT;p", (string)component.AS_GetRecords("dspC", 1, out count, 0, "SELECT", ref parameters, ref owner));
+        }
+
+        // Under Mono a dropped connection comes back as a TimeoutException, after which the server may have applied the write
+        [Fact]
+        public void A_timed_out_write_is_not_sent_again()
+        {
+            KNmResce updates = Login(), sql = Login();
             Restart();
-            Assert.Equal(1, component.EjecutarSQL(new object[] { "SELECT 1" }, out data, out error));
+            Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => updates.AS_ApplyUpdates("dspD", "delta", 0, out count, ref owner)).Message);
+            Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "SELECT 1" }, out data, out error)).Message);
         }
 
         [Fact]

@@ -64,15 +64,9 @@ namespace KNmResceBD
 
                 return result;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                InicializaServer();
-                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (result == null)
-                    return DBNull.Value;
-
-                return result;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -510,13 +504,9 @@ namespace KNmResceBD
                 pDataOUT = pDataOUTa;
                 return encabezado;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                InicializaServer();
-                object[] pDataINa = (object[])pDataIN;
-                encabezado = com.EjecutarSQL(pDataINa, out pDataOUTa, out pStError);
-                pDataOUT = pDataOUTa;
-                return encabezado;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
