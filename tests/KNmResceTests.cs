@@ -49,6 +49,8 @@ namespace Tests
             Assert.Equal(new object[] { "ana" }, data);
             Assert.Equal(1, component.ProgramLogin(new object[] { "" }, out data, out error));
             Assert.Contains("usuario", error);
+            Restart();
+            Assert.Equal(1, component.ProgramLogin(new object[] { "ana" }, out data, out error));
         }
 
         [Fact]
