@@ -29,7 +29,7 @@ namespace AppServer
         public static ServiceHost Start(string server, string service)
         {
             ServiceHost host = new ServiceHost(typeof(KactusServer));
-            host.AddServiceEndpoint(typeof(IKNmResceWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://" + server + "/" + service);
+            host.AddServiceEndpoint(typeof(IKNmResceWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + server + "/" + service);
             host.Open();
             return host;
         }
