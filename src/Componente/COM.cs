@@ -13,11 +13,11 @@ namespace KNmResceBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_server;
+        string g_service;
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_server, g_service);
             int status = this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
             if (status == 1)
@@ -26,11 +26,11 @@ namespace KNmResceBD
             }
         }
 
-		public void Set_Appserver(string valueA, string valueB)
+		public void Set_Appserver(string server, string service)
 		{
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new KactusDiscovery.ServiceWrapper<KNmResceBD.ServiceReference.IKNmResceWCF>(valueA, valueB).Channel;
+            g_server = server;
+            g_service = service;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmResceWCF>(server, service).Channel;
 		}
 
         private void OnChannelFaulted(object sender, EventArgs e)

@@ -8,7 +8,7 @@ namespace KNmResceBD
     public interface IKNmResce
     {
 
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string server, string service);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 
