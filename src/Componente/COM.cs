@@ -83,18 +83,18 @@ namespace KNmResceBD
             if (Params is DBNull)
                 Params = "";
 
-            object[] Paramsa;
+            object[] v_ar_Params;
 
             if(Params is object[] && !(Params is DBNull))
-                Paramsa = (object[])Params;
+                v_ar_Params = (object[])Params;
             else
             {
-                Paramsa = new object[] { Params };
+                v_ar_Params = new object[] { Params };
             }
 
             try
             {
-                object result =  com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsa, ref OwnerData);
+                object result =  com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref v_ar_Params, ref OwnerData);
                 Params = "";
                 return result;
             }
@@ -105,14 +105,14 @@ namespace KNmResceBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsa, ref OwnerData);
+                object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref v_ar_Params, ref OwnerData);
                 Params = "";
                 return result;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsa, ref OwnerData);
+                object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref v_ar_Params, ref OwnerData);
                 Params = "";
                 return result;
             }
@@ -125,19 +125,19 @@ namespace KNmResceBD
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] Dataa;
+            object[] v_ar_Data;
 
             if (!(Data is DBNull))
-                Dataa = (object[])Data;
+                v_ar_Data = (object[])Data;
             else
             {
-                Dataa = new object[] { "" };
+                v_ar_Data = new object[] { "" };
             }
 
 
             try
             {
-                return com.AS_DataRequest(ProviderName, Dataa);
+                return com.AS_DataRequest(ProviderName, v_ar_Data);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -146,7 +146,7 @@ namespace KNmResceBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, Dataa);
+                return com.AS_DataRequest(ProviderName, v_ar_Data);
             }
             catch (TimeoutException ex)
             {
@@ -320,20 +320,20 @@ namespace KNmResceBD
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] pDataINa;
+            object[] v_ar_DataIN;
             if (pDataIN is DBNull)
             {
-                pDataINa = new object[] { "" };
+                v_ar_DataIN = new object[] { "" };
             }
             else
             {
-                pDataINa = (object[])pDataIN;
+                v_ar_DataIN = (object[])pDataIN;
             }
 
             try
             {
                 object[] v_ar_data;
-                int status = com.Generic(pDataINa, out v_ar_data);
+                int status = com.Generic(v_ar_DataIN, out v_ar_data);
                 pDataOUT = v_ar_data;
                 return status;
             }
@@ -483,13 +483,13 @@ namespace KNmResceBD
 
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            object[] pDataOUTa;
+            object[] v_ar_DataOUT;
             int encabezado;
             try
             {
-                object[] pDataINa = (object[])pDataIN;
-                encabezado = com.EjecutarSQL(pDataINa, out pDataOUTa, out pStError);
-                pDataOUT = pDataOUTa;
+                object[] v_ar_DataIN = (object[])pDataIN;
+                encabezado = com.EjecutarSQL(v_ar_DataIN, out v_ar_DataOUT, out pStError);
+                pDataOUT = v_ar_DataOUT;
                 return encabezado;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -499,9 +499,9 @@ namespace KNmResceBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object[] pDataINa = (object[])pDataIN;
-                encabezado = com.EjecutarSQL(pDataINa, out pDataOUTa, out pStError);
-                pDataOUT = pDataOUTa;
+                object[] v_ar_DataIN = (object[])pDataIN;
+                encabezado = com.EjecutarSQL(v_ar_DataIN, out v_ar_DataOUT, out pStError);
+                pDataOUT = v_ar_DataOUT;
                 return encabezado;
             }
             catch (TimeoutException ex)
