@@ -18,7 +18,7 @@ namespace KNmResceBD
         private void InicializaServer()
         {
             Set_Appserver(g_server, g_service);
-            int status = this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
+            int status = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
             if (status == 1)
             {
@@ -85,7 +85,7 @@ namespace KNmResceBD
 
             object[] v_ar_Params;
 
-            if(Params is object[] && !(Params is DBNull))
+            if(Params is object[])
                 v_ar_Params = (object[])Params;
             else
             {
@@ -435,8 +435,7 @@ namespace KNmResceBD
             try
             {
                 object[] v_ar_data = (object[])pDataIN;
-                int v_st_control = com.GenerarRMT(v_ar_data);
-                return v_st_control;
+                return com.GenerarRMT(v_ar_data);
             }
             catch (System.ServiceModel.FaultException ex)
             {
